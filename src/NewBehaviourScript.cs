@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Both Unity callbacks here are empty, so attaching this component changes nothing.
+/// </summary>
+public class NewBehaviourScript : MonoBehaviour
+{
+    // Use this for initialization
+    private void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+
+    }
+}
