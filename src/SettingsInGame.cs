@@ -19,10 +19,9 @@ public class SettingsInGame : MonoBehaviour {
 		uiSound = settings.Find ("sounds").GetComponent<Scrollbar>();
 		uiTextValue = settings.Find ("valueSound").GetComponent<Text>();
 
-		// PlayerPrefs.GetFloat returns 0 when "volume" was never saved, so a first run starts
-		// muted.
-		AudioListener.volume = PlayerPrefs.GetFloat ("volume");
-		float volume = PlayerPrefs.GetFloat ("volume");
+		// A first run, with no saved "volume", starts at full volume.
+		AudioListener.volume = PlayerPrefs.GetFloat ("volume", 1);
+		float volume = PlayerPrefs.GetFloat ("volume", 1);
 		uiSound.value = volume;
 		// The cast truncates, so 0.456 shows as "sound : 45%".
 		uiTextValue.text = "sound : " + (int)(volume * 100) + "%";

@@ -73,9 +73,7 @@ public class SpawnPlayer : Photon.MonoBehaviour {
             }
         }
         else if (count < 0) {
-            // This loop starts at iaCount, which is never negative, so with the condition i < 0 it
-            // does not run.
-            for (int i = iaCount; i < 0; i++) {
+            for (int i = 0; i < -count; i++) {
                 destroyOneIa();
             }
         }

@@ -45,8 +45,8 @@ public class Stats : MonoBehaviour {
     }
 
     /// <summary>
-    /// iii is the next slot for the five statistics shown in the menu. It only grows while the
-    /// object lives.
+    /// iii is the next slot for the five statistics shown in the menu. Each fetch starts it again
+    /// at 0.
     /// </summary>
     int iii = 0;
     void Awake() {
@@ -106,8 +106,8 @@ public class Stats : MonoBehaviour {
             percentKill = 0;
         }
         else {
-            // This is integer division, so 5 kills and 3 deaths gives 100, not 166.
-            percentKill = (nbrKill / nbrDeath) * 100;
+            // 5 kills and 3 deaths gives 166.
+            percentKill = (nbrKill * 100) / nbrDeath;
         }
         // Rank outweighs points by 1000 per rank, e.g. rank 3, 150 points and 100 gives 3250.
         return rank * 1000 + point + percentKill;
@@ -171,16 +171,17 @@ public class Stats : MonoBehaviour {
             statsBundleValue = new int[result.Statistics.Count];
             statsBundleKey = new string[result.Statistics.Count];
             int i = 0;
+            iii = 0;
 
             foreach (var stat in result.Statistics) {
-                // Stats are only applied while iii is still within the count. Once iii has reached
-                // it from an earlier fetch, values are no longer copied into the fields.
+                // Stats are only applied while iii is still within the count.
                 if (iii < result.Statistics.Count) {
                     setVarFromDataBase(stat.StatisticName, stat.Value, i);
                 }
                 if (stat.StatisticName == "nbrGamePlay" || stat.StatisticName == "nbrGameWin" || stat.StatisticName == "nbrKill" || stat.StatisticName == "nbrDeath" || stat.StatisticName == "nbrDamageSet") {
                     if (iii < result.Statistics.Count) {
-                        statsBundleValue[iii] = stat.Value;
+                        // setVarFromDataBase has already moved iii past this statistic's label.
+                        statsBundleValue[iii - 1] = stat.Value;
                         i++;
                         continue;
                     }
