@@ -12,13 +12,18 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>Each test builds the example's scene and runs the game's own scripts in it.</summary>
-public class GameTests {
+public class GameTests : IDisposable {
 
     public GameTests() {
         UnityEngine.Random.InitState(7);
         PlayFabClientAPI.dataPath = Path.GetTempFileName();
         PlayerPrefs.path = Path.GetTempFileName();
         CnControls.CnInputManager.axes.Clear();
+    }
+
+    public void Dispose() {
+        File.Delete(PlayFabClientAPI.dataPath);
+        File.Delete(PlayerPrefs.path);
     }
 
     static void run(float seconds) {
