@@ -35,10 +35,10 @@ public class GameTests : IDisposable {
     static Transform me => GameObject.Find("script").GetComponent<ScriptShare>().playerTr;
     static string text(string path) => path.Split('/').Skip(1).Aggregate(GameObject.Find(path.Split('/')[0]).transform, (t, n) => t.Find(n)).GetComponent<Text>().text;
 
-    /// <summary>Arena mode with humans in the room so that it keeps no opponent, walls cleared.</summary>
-    static void aloneInArena() {
+    /// <summary>Arena mode with that many humans in the room (5 leave no opponent, 4 leave one), walls cleared.</summary>
+    static void arena(int humans) {
         Scenes.game("Alice", 1);
-        PhotonNetwork.room.playerCount = 5;
+        PhotonNetwork.room.playerCount = humans;
         run(0.1f);
         foreach (Transform wall in GameObject.Find("walls").transform) UnityEngine.Object.Destroy(wall.gameObject);
     }
@@ -66,7 +66,7 @@ public class GameTests : IDisposable {
 
     [Fact]
     public void JoystickMovesThePlayerAndTheCameraFollows() {
-        aloneInArena();
+        arena(5);
         Vector2 start = me.position;
         CnControls.CnInputManager.axes["Horizontal"] = 1;
         run(1);
@@ -76,7 +76,7 @@ public class GameTests : IDisposable {
 
     [Fact]
     public void ShotReloadsAndAWallStopsIt() {
-        aloneInArena();
+        arena(5);
         Assert.True(GameObject.Find("Button Shoot").GetComponent<Button>().interactable);
         GameObject.Find("script").GetComponent<UiPlayer>().shoot();
         GameObject.Find("script").GetComponent<UiPlayer>().shoot();
@@ -94,7 +94,7 @@ public class GameTests : IDisposable {
 
     [Fact]
     public void HitHumanIsHiddenAndRespawnsUntilItsLastLife() {
-        aloneInArena();
+        arena(5);
         Transform player = me;
         hit(player);
         Assert.False(player.gameObject.activeSelf);
@@ -128,10 +128,7 @@ public class GameTests : IDisposable {
 
     [Fact]
     public void OpponentChasesAndShootsTheNearestPlayer() {
-        Scenes.game("Alice", 1);
-        PhotonNetwork.room.playerCount = 4;
-        run(0.05f);
-        foreach (Transform wall in GameObject.Find("walls").transform) UnityEngine.Object.Destroy(wall.gameObject);
+        arena(4);
         Transform opponent = opponents.Single();
         opponent.position = me.position + new Vector3(12, 0, 0);
         opponent.GetComponent<MovePlayer>().pathIa = null;
@@ -157,7 +154,7 @@ public class GameTests : IDisposable {
 
     [Fact]
     public void RemotePlayerMovesBetweenTheTwoPositionsItReceived() {
-        aloneInArena();
+        arena(5);
         GameObject remote = PhotonNetwork.ReceiveInstantiate(2, "player", Vector3.forward, Quaternion.identity, new object[] { "Bob", "blue", 3, false });
         remote.GetComponent<PhotonView>().ReceiveSerialize(10, new Vector2(0, 0), new Vector2(1, 0), 0f);
         run(0.1f);
