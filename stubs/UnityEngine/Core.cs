@@ -81,7 +81,7 @@ namespace UnityEngine {
         public static void DontDestroyOnLoad(Object o) { }
 
         public static T FindObjectOfType<T>() where T : Object =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>()).FirstOrDefault();
+            Engine.active<T>().FirstOrDefault();
     }
 
     public class GameObject : Object {
@@ -205,6 +205,9 @@ namespace UnityEngine {
 
         public static IEnumerable<GameObject> sceneObjects => objects.Where(g => !g.isPrefab);
 
+        /// <summary>The components of that type on the active objects of the scene.</summary>
+        internal static IEnumerable<T> active<T>() => objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<T>());
+
         /// <summary>Unloads the scene and sets the clock back to 0.</summary>
         public static void Reset() {
             objects.Clear();
@@ -223,7 +226,7 @@ namespace UnityEngine {
             Time.time += deltaTime;
             Time.frameCount++;
             triggers();
-            List<MonoBehaviour> behaviours = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<MonoBehaviour>()).ToList();
+            List<MonoBehaviour> behaviours = active<MonoBehaviour>().ToList();
             foreach (MonoBehaviour b in behaviours.Where(b => b.enabled && !b.started)) {
                 b.started = true;
                 send(b, "Start");
@@ -254,7 +257,7 @@ namespace UnityEngine {
 
         // OnTriggerEnter2D goes to both objects when two boxes begin to overlap and one is a trigger.
         static void triggers() {
-            List<BoxCollider2D> boxes = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<BoxCollider2D>()).ToList();
+            List<BoxCollider2D> boxes = active<BoxCollider2D>().ToList();
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < boxes.Count; i++) {
                 for (int j = i + 1; j < boxes.Count; j++) {

@@ -24,7 +24,7 @@ namespace UnityEngine {
     public static class Physics2D {
         /// <summary>A collider of an active object that the box touches, or null.</summary>
         public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle) =>
-            Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<BoxCollider2D>()).FirstOrDefault(b => b.touches(point, size));
+            Engine.active<BoxCollider2D>().FirstOrDefault(b => b.touches(point, size));
     }
 
     /// <summary>An orthographic camera looking down the z axis.</summary>
