@@ -30,7 +30,7 @@ public class Ia : MonoBehaviour {
             }
         }
         if (move.pathIa == null) {
-            float halfSizeMap = GameObject.Find("spawnPlayer").GetComponent<SpawnPlayer>().mapSize / 2;
+            float halfSizeMap = transform.parent.GetComponent<SpawnPlayer>().mapSize / 2;
             move.targetIa = ennemytarget ? (Vector2)ennemytarget.position : new Vector2(Random.Range(-halfSizeMap, halfSizeMap), Random.Range(-halfSizeMap, halfSizeMap));
             Vector2 from = transform.position;
             Vector2 step = (move.targetIa - from).normalized;

@@ -44,9 +44,10 @@ public class PlayerAction : Photon.MonoBehaviour {
         if (reload > 0) {
             return;
         }
-        Transform eat = Instantiate(eatTransform, (Vector2)transform.position + dir.normalized * 1.5f, Quaternion.identity);
+        Vector2 direction = dir.normalized;
+        Transform eat = Instantiate(eatTransform, (Vector2)transform.position + direction * 1.5f, Quaternion.identity);
         eat.GetComponent<Eat>().isProjectile = true;
-        eat.GetComponent<Eat>().direction = dir.normalized;
+        eat.GetComponent<Eat>().direction = direction;
         reload = reloadTime;
     }
 
@@ -65,7 +66,7 @@ public class PlayerAction : Photon.MonoBehaviour {
         }
         Destroy(other.gameObject);
         nbrLife--;
-        SpawnPlayer spawn = GameObject.Find("spawnPlayer").GetComponent<SpawnPlayer>();
+        SpawnPlayer spawn = transform.parent.GetComponent<SpawnPlayer>();
         if (!isIa) {
             gameObject.SetActive(false);
             if (isOwner && nbrLife > 0) {

@@ -156,7 +156,6 @@ namespace UnityEngine {
             }
         }
         public Vector3 right => rotation * new Vector3(1, 0, 0);
-        public int childCount => children.Count;
         public void Translate(Vector3 translation) => position += rotation * translation;
         public Transform Find(string name) => children.FirstOrDefault(c => c.name == name);
         public Transform GetChild(int index) => children[index];
