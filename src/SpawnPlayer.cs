@@ -15,6 +15,7 @@ public class SpawnPlayer : Photon.MonoBehaviour {
     public Transform playerTransform;
     private ScriptShare _s;
     int nbrPlayer;
+    bool gameStarted;
     private Transform copyPlayer;
     public GameObject maleName, femaleName;
     private Text txt;
@@ -155,10 +156,10 @@ public class SpawnPlayer : Photon.MonoBehaviour {
 
     [PunRPC]
     public void reactiveIa(string iaName, Vector2 position, bool rpcSend = false) {
-        GameObject iaGo = GameObject.Find(iaName);
+        GameObject iaGo = GameObject.Find("spawnPlayer").transform.Find(iaName).gameObject;
         // The first call forwards itself to all clients with rpcSend set, and only that forwarded
-        // call touches the object. The object is looked up by name, so names must be unique in the
-        // scene.
+        // call touches the object. The object is looked up by name under spawnPlayer, even while
+        // it is hidden, so names must be unique there.
         if (!rpcSend) {
             photonView.RPC("reactiveIa", PhotonTargets.All, iaName, position, true);
         }
@@ -179,12 +180,13 @@ public class SpawnPlayer : Photon.MonoBehaviour {
 
 
     /// <summary>
-    /// Returns the first child under spawnPlayer owned by this client, or null if there is none.
+    /// Returns the first human player under spawnPlayer owned by this client, or null if there is
+    /// none. The master client also owns the scene's computer opponents, which are skipped.
     /// </summary>
     Transform findMyPlayer() {
         Transform spawnParent = GameObject.Find("spawnPlayer").transform;
         foreach (Transform child in spawnParent) {
-            if (child.GetComponent<PhotonView>().photonView.isMine) {
+            if (child.GetComponent<PhotonView>().photonView.isMine && !child.GetComponent<PlayerAction>().isIa) {
                 return child;
             }
         }
@@ -323,10 +325,11 @@ public class SpawnPlayer : Photon.MonoBehaviour {
 
     [PunRPC]
     public void startGameNetwork() {
-        // Each buffered call counts one player that has started. The countdown begins only once
-        // that count reaches the room's player count. Later calls start it again.
+        // Each buffered call counts one player that has started. The countdown begins when that
+        // count first reaches the room's player count; players who join later do not restart it.
         nbrPlayer++;
-        if (nbrPlayer >= PhotonNetwork.room.playerCount) {
+        if (nbrPlayer >= PhotonNetwork.room.playerCount && !gameStarted) {
+            gameStarted = true;
             StartCoroutine(StartGame(3));
         }
     }

@@ -94,7 +94,11 @@ public class GameTests : IDisposable {
 
     [Fact]
     public void HitHumanIsHiddenAndRespawnsUntilItsLastLife() {
-        arena(5);
+        Scenes.game("Alice", 1);
+        PhotonNetwork.room.playerCount = 4;
+        // The room's opponent, which the master client also owns, reaches this client before its own player.
+        PhotonNetwork.ReceiveInstantiate(0, "player", new Vector3(35, 35, 0), Quaternion.identity, new object[] { "Bob - 12345", "blue", 3, true }).GetComponent<Ia>().enabled = false;
+        run(0.1f);
         Transform player = me;
         hit(player);
         Assert.False(player.gameObject.activeSelf);
@@ -120,6 +124,9 @@ public class GameTests : IDisposable {
         Assert.True(opponent.gameObject.activeSelf);
         Assert.Equal(2, opponent.GetComponent<PlayerAction>().nbrLife);
         Assert.NotEqual(before, (Vector2)opponent.position);
+        opponent.gameObject.SetActive(false);
+        opponent.parent.GetComponent<SpawnPlayer>().respawnIa(opponent.name);
+        Assert.True(opponent.gameObject.activeSelf);
         opponent.GetComponent<PlayerAction>().nbrLife = 1;
         hit(opponent);
         Assert.True(opponent == null);
