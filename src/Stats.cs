@@ -45,17 +45,17 @@ public class Stats : MonoBehaviour {
     }
 
     /// <summary>
-    /// iii is the next slot for the five statistics shown in the menu. Each fetch starts it again
-    /// at 0.
+    /// statsBundleIndex is the next slot for the five statistics shown in the menu. Each fetch
+    /// starts it again at 0.
     /// </summary>
-    int iii = 0;
+    int statsBundleIndex = 0;
     void Awake() {
-        iii = 0;
+        statsBundleIndex = 0;
         DontDestroyOnLoad(gameObject);
     }
 
     void Start() {
-        iii = 0;
+        statsBundleIndex = 0;
     }
 
 
@@ -120,21 +120,21 @@ public class Stats : MonoBehaviour {
             point = 0;
         }
         leaderboardScore = calculLeaderScore();
-        List<StatisticUpdate> par = new List<StatisticUpdate>();
-        par.Add(new StatisticUpdate { StatisticName = "nbrGamePlay", Version = null, Value = nbrGamePlay });
-        par.Add(new StatisticUpdate { StatisticName = "nbrGameWin", Version = null, Value = nbrGameWin });
-        par.Add(new StatisticUpdate { StatisticName = "nbrKill", Version = null, Value = nbrKill });
-        par.Add(new StatisticUpdate { StatisticName = "nbrDeath", Version = null, Value = nbrDeath });
-        par.Add(new StatisticUpdate { StatisticName = "nbrDamageSet", Version = null, Value = nbrDamageSet });
-        par.Add(new StatisticUpdate { StatisticName = "nbrDamageGet", Version = null, Value = nbrDamageGet });
-        par.Add(new StatisticUpdate { StatisticName = "nbrBombUse", Version = null, Value = nbrBombUse });
-        par.Add(new StatisticUpdate { StatisticName = "nbrFlamethrowerUse", Version = null, Value = nbrFlamethrowerUse });
-        par.Add(new StatisticUpdate { StatisticName = "nbrBottleThrow", Version = null, Value = nbrBottleThrow });
-        par.Add(new StatisticUpdate { StatisticName = "nbrTimeInGame", Version = null, Value = nbrTimeInGame });
-        par.Add(new StatisticUpdate { StatisticName = "rank", Version = null, Value = rank });
-        par.Add(new StatisticUpdate { StatisticName = "point", Version = null, Value = point });
-        par.Add(new StatisticUpdate { StatisticName = "leaderboardScore", Version = null, Value = leaderboardScore });
-        UpdatePlayerStatisticsRequest request = new UpdatePlayerStatisticsRequest { Statistics = par };
+        List<StatisticUpdate> statistics = new List<StatisticUpdate>();
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrGamePlay", Version = null, Value = nbrGamePlay });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrGameWin", Version = null, Value = nbrGameWin });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrKill", Version = null, Value = nbrKill });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrDeath", Version = null, Value = nbrDeath });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrDamageSet", Version = null, Value = nbrDamageSet });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrDamageGet", Version = null, Value = nbrDamageGet });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrBombUse", Version = null, Value = nbrBombUse });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrFlamethrowerUse", Version = null, Value = nbrFlamethrowerUse });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrBottleThrow", Version = null, Value = nbrBottleThrow });
+        statistics.Add(new StatisticUpdate { StatisticName = "nbrTimeInGame", Version = null, Value = nbrTimeInGame });
+        statistics.Add(new StatisticUpdate { StatisticName = "rank", Version = null, Value = rank });
+        statistics.Add(new StatisticUpdate { StatisticName = "point", Version = null, Value = point });
+        statistics.Add(new StatisticUpdate { StatisticName = "leaderboardScore", Version = null, Value = leaderboardScore });
+        UpdatePlayerStatisticsRequest request = new UpdatePlayerStatisticsRequest { Statistics = statistics };
         // On success this chains to the leaderboard fetch and then the stats fetch, which
         // refreshes the menu.
         PlayFabClientAPI.UpdatePlayerStatistics(request,
@@ -152,7 +152,6 @@ public class Stats : MonoBehaviour {
         };
         PlayFabClientAPI.GetLeaderboardAroundPlayer(request, result => {
 
-            leaderboard = null;
             // The array is sized to what the server returns, which is at most 5 entries.
             leaderboard = new LeaderboardUser[result.Leaderboard.Count];
             for (int i = 0; i < result.Leaderboard.Count; i++) {
@@ -171,17 +170,17 @@ public class Stats : MonoBehaviour {
             statsBundleValue = new int[result.Statistics.Count];
             statsBundleKey = new string[result.Statistics.Count];
             int i = 0;
-            iii = 0;
+            statsBundleIndex = 0;
 
             foreach (var stat in result.Statistics) {
-                // Stats are only applied while iii is still within the count.
-                if (iii < result.Statistics.Count) {
+                // Stats are only applied while statsBundleIndex is still within the count.
+                if (statsBundleIndex < result.Statistics.Count) {
                     setVarFromDataBase(stat.StatisticName, stat.Value, i);
                 }
                 if (stat.StatisticName == "nbrGamePlay" || stat.StatisticName == "nbrGameWin" || stat.StatisticName == "nbrKill" || stat.StatisticName == "nbrDeath" || stat.StatisticName == "nbrDamageSet") {
-                    if (iii < result.Statistics.Count) {
-                        // setVarFromDataBase has already moved iii past this statistic's label.
-                        statsBundleValue[iii - 1] = stat.Value;
+                    if (statsBundleIndex < result.Statistics.Count) {
+                        // setVarFromDataBase has already moved statsBundleIndex past this statistic's label.
+                        statsBundleValue[statsBundleIndex - 1] = stat.Value;
                         i++;
                         continue;
                     }
@@ -203,34 +202,34 @@ public class Stats : MonoBehaviour {
     }
 
     /// <summary>
-    /// Copies a server value into its field and labels one of the five menu stats at slot iii. A
+    /// Copies a server value into its field and labels one of the five menu stats at slot statsBundleIndex. A
     /// rank of 0 is read as 1 and points are capped at 200.
     /// </summary>
     void setVarFromDataBase(string key, int val, int i) {
         switch (key) {
             case "nbrGamePlay":
                 nbrGamePlay = val;
-                statsBundleKey[iii] = "game Play";
+                statsBundleKey[statsBundleIndex] = "game Play";
                 break;
             case "nbrGameWin":
                 nbrGameWin = val;
-                statsBundleKey[iii] = "game Win";
+                statsBundleKey[statsBundleIndex] = "game Win";
                 break;
             case "nbrKill":
                 nbrKill = val;
-                statsBundleKey[iii] = "kill";
+                statsBundleKey[statsBundleIndex] = "kill";
                 break;
             case "nbrDeath":
                 nbrDeath = val;
-                statsBundleKey[iii] = "death";
+                statsBundleKey[statsBundleIndex] = "death";
                 break;
             case "nbrDamageSet":
                 nbrDamageSet = val;
-                statsBundleKey[iii] = "damage Set";
+                statsBundleKey[statsBundleIndex] = "damage Set";
                 break;
             case "nbrDamageGet":
                 nbrDamageGet = val;
-                statsBundleKey[iii] = "damage Get";
+                statsBundleKey[statsBundleIndex] = "damage Get";
                 break;
             case "nbrBombUse":
                 nbrBombUse = val;
@@ -255,7 +254,7 @@ public class Stats : MonoBehaviour {
                 break;
         }
         if (key == "nbrGamePlay" || key == "nbrGameWin" || key == "nbrKill" || key == "nbrDeath" || key == "nbrDamageSet") {
-            iii++;
+            statsBundleIndex++;
         }
     }
 }
