@@ -26,11 +26,11 @@ public class MovePlayer : Photon.MonoBehaviour
 	public Vector2 realPosition = Vector2.zero;
 	public Vector2 positionAtLastPacket = Vector2.zero;
 
-	SpriteRenderer _s;
+	SpriteRenderer spriteRenderer;
 	[HideInInspector]
 	public ScriptShare _sc;
 	float timeAnim = 0f;
-	int nn = 0;
+	int spriteIndex = 0;
 	private bool animUp = true;
 	private AudioSource source;
 	PlayerAction pa;
@@ -48,17 +48,17 @@ public class MovePlayer : Photon.MonoBehaviour
 
 	void Start()
 	{
-		var objcts = photonView.instantiationData;
+		var data = photonView.instantiationData;
 
 		containSprites = GameObject.Find("persistantGameObject").GetComponent<ContainSprites>();
-		spriteSkins = containSprites.spriteByName((string)objcts[1]);
+		spriteSkins = containSprites.spriteByName((string)data[1]);
 
 		speedRatio = 1;
 		m_mesh = transform.Find("mesh");
 		_sc = GameObject.Find("script").GetComponent<ScriptShare>();
-		_s = transform.Find("mesh").GetComponent<SpriteRenderer>();
+		spriteRenderer = m_mesh.GetComponent<SpriteRenderer>();
 
-		_s.sprite = spriteSkins[0];
+		spriteRenderer.sprite = spriteSkins[0];
 		frameAnim = 0f;
 
 		if (pa.isIa)
@@ -84,20 +84,9 @@ public class MovePlayer : Photon.MonoBehaviour
 		}
 		else if (haveInput && (photonView.isMine && !pa.isIa))
 		{
-			#if UNITY_WEBPLAYER
-			{
-				moveJoystick();
-				moveHead();
-				animatePersonnage();
-			}
-			#else
-			{
-				moveJoystick();
-				moveHead();
-				animatePersonnage();
-			}
-			#endif
-
+			moveJoystick();
+			moveHead();
+			animatePersonnage();
 		}
 		else if (pa.isIa && PhotonNetwork.isMasterClient)
 		{
@@ -112,8 +101,7 @@ public class MovePlayer : Photon.MonoBehaviour
 			return;
 		}
 		Vector2 position = pathIa.Count > 0 ? new Vector2(pathIa[0].x, pathIa[0].y) : targetIa;
-		Vector2 direction = new Vector2(0, 0);
-		direction = (position - (Vector2)transform.position).normalized;
+		Vector2 direction = (position - (Vector2)transform.position).normalized;
 
 		if (direction != Vector2.zero)
 		{
@@ -123,7 +111,7 @@ public class MovePlayer : Photon.MonoBehaviour
 		if (ia.ennemytarget != null && Vector2.Distance(transform.position, ia.ennemytarget.position) < 8)
 		{
 			ia.eatTarget = null;
-			dir = (GetComponent<Ia>().ennemytarget.position - transform.position).normalized;
+			dir = (ia.ennemytarget.position - transform.position).normalized;
 			pa.dir = dir;
 
 			if (ia.canHitEnnemy())
@@ -142,7 +130,7 @@ public class MovePlayer : Photon.MonoBehaviour
 		float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 		m_mesh.rotation = Quaternion.Slerp(m_mesh.rotation, Quaternion.AngleAxis(angle, Vector3.forward), Time.deltaTime * 4.5f);
 
-		if (pa.isVisibleToScreen && pa.isVisibleToScreen)
+		if (pa.isVisibleToScreen)
 		{
 			animatePersonnage();
 		}
@@ -173,19 +161,19 @@ public class MovePlayer : Photon.MonoBehaviour
 	{
 		if (timeAnim >= (1f / frameAnim))
 		{
-			if ((nn == 4 && animUp) || (nn == 0 && !animUp))
+			if ((spriteIndex == 4 && animUp) || (spriteIndex == 0 && !animUp))
 			{
 				source.PlayOneShot(stepSound, 0.6f);
 				animUp = !animUp;
 			}
-				_s.sprite = spriteSkins[nn];
+			spriteRenderer.sprite = spriteSkins[spriteIndex];
 			if (animUp)
 			{
-				nn++;
+				spriteIndex++;
 			}
 			else
 			{
-				nn--;
+				spriteIndex--;
 			}
 			timeAnim = 0f;
 		}
@@ -194,14 +182,13 @@ public class MovePlayer : Photon.MonoBehaviour
 
 	void moveMouse()
 	{
-		Vector2 direction = new Vector2(0, 0);
 		Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		float distance = Vector2.Distance(mousePos, transform.position);
 
 		float speed = distance < 3 ? speedMax / (3 / distance) : speedMax;
 		frameAnim = distance < 3 ? frameAnimMax / (3 / distance) : frameAnimMax;
 
-		direction = ((Vector2)mousePos - (Vector2)transform.position).normalized;
+		Vector2 direction = ((Vector2)mousePos - (Vector2)transform.position).normalized;
 		if (direction != Vector2.zero)
 		{
 			dir = direction;
@@ -212,14 +199,13 @@ public class MovePlayer : Photon.MonoBehaviour
 
 	void moveJoystick()
 	{
-		Vector2 direction = new Vector2(0, 0);
 		Vector2 joystickPos = new Vector2(CnControls.CnInputManager.GetAxis("Horizontal"), CnControls.CnInputManager.GetAxis("Vertical"));
 		float distance = Vector2.Distance(Vector2.zero, joystickPos);
 
 		float speed = distance < 1 ? speedMax / (1 / distance) : speedMax;
 		frameAnim = distance < 1 ? frameAnimMax / (1 / distance) : frameAnimMax;
 
-		direction = (joystickPos).normalized;
+		Vector2 direction = joystickPos.normalized;
 		if (direction != Vector2.zero)
 		{
 			dir = direction;
