@@ -45,7 +45,7 @@ public class SpawnPlayer : Photon.MonoBehaviour {
         }
         // Fills every free seat with a computer opponent, e.g. maxPlayers 8 with 3 humans gives 5
         // opponents. Only the master client does this, so opponents are not created twice.
-        int iaMust = (PhotonNetwork.room.maxPlayers - PhotonNetwork.room.playerCount);
+        int iaMust = PhotonNetwork.room.maxPlayers - PhotonNetwork.room.playerCount;
         for (int i = 0; i < iaMust; i++) {
             createOneIa();
         }
@@ -57,7 +57,7 @@ public class SpawnPlayer : Photon.MonoBehaviour {
         }
         // Arena mode keeps 10 seats short of a full room, e.g. maxPlayers 20 with 4 humans gives a
         // target of 6 opponents. The target goes negative when fewer than 10 seats are free.
-        int iaMust = (PhotonNetwork.room.maxPlayers - PhotonNetwork.room.playerCount) - 10;
+        int iaMust = PhotonNetwork.room.maxPlayers - PhotonNetwork.room.playerCount - 10;
         Transform spawnParent = GameObject.Find("spawnPlayer").transform;
         int iaCount = 0;
         foreach (Transform child in spawnParent) {
@@ -186,7 +186,7 @@ public class SpawnPlayer : Photon.MonoBehaviour {
     Transform findMyPlayer() {
         Transform spawnParent = GameObject.Find("spawnPlayer").transform;
         foreach (Transform child in spawnParent) {
-            if (child.GetComponent<PhotonView>().photonView.isMine && !child.GetComponent<PlayerAction>().isIa) {
+            if (child.GetComponent<PhotonView>().isMine && !child.GetComponent<PlayerAction>().isIa) {
                 return child;
             }
         }
@@ -242,7 +242,7 @@ public class SpawnPlayer : Photon.MonoBehaviour {
             // first.
             _s.photonView.RPC("majPlayer", PhotonTargets.AllViaServer, _s.nbrPlayer + 1, false, true);
             _s.photonView.RPC("majPlayerInfoMenu", PhotonTargets.AllViaServer, splitPlayerName[0], nbrLife, false, true);
-            my = PhotonNetwork.Instantiate(playerTransform.name, positionSpawnTest, playerTransform.transform.rotation, 0, parameter).transform;
+            my = PhotonNetwork.Instantiate(playerTransform.name, positionSpawnTest, playerTransform.rotation, 0, parameter).transform;
 
         }
         else {
@@ -251,26 +251,26 @@ public class SpawnPlayer : Photon.MonoBehaviour {
             photonView.RPC("restartRespawn", PhotonTargets.AllViaServer, my.GetComponent<PlayerAction>().photonView.viewID, positionSpawnTest, nbrLife);
 
         }
-        if (my.GetComponent<PhotonView>().photonView.isMine) {
+        if (my.GetComponent<PhotonView>().isMine) {
             my.GetComponent<MovePlayer>().haveInput = true;
-            my.transform.Find("mesh").Find("triangle").gameObject.SetActive(true);
+            my.Find("mesh").Find("triangle").gameObject.SetActive(true);
             my.GetComponent<PlayerAction>().isOwner = true;
-            Camera.main.GetComponent<Camera2DFollow>().target = my.transform;
+            Camera.main.GetComponent<Camera2DFollow>().target = my;
             Camera.main.GetComponent<Camera2DFollow>().enabled = true;
-            _s.playerTr = my.transform;
-            GameObject.Find("script").GetComponent<UiPlayer>().player = my.transform;
-            my.GetComponent<PlayerAction>().buttonShoot = GameObject.Find("Canvas").transform.Find("Button Shoot back android").transform.Find("Button Shoot").GetComponent<Button>();
+            _s.playerTr = my;
+            GameObject.Find("script").GetComponent<UiPlayer>().player = my;
+            my.GetComponent<PlayerAction>().buttonShoot = GameObject.Find("Canvas").transform.Find("Button Shoot back android").Find("Button Shoot").GetComponent<Button>();
             GameObject.Find("Canvas").transform.Find("itemNav").gameObject.SetActive(false);
             GameObject.Find("Canvas").transform.Find("itemAndroid").gameObject.SetActive(true);
-            GameObject.Find("itemAndroid").transform.Find("item1").transform.Find("Button").GetComponent<Image>().enabled = false;
-            GameObject.Find("itemAndroid").transform.Find("item2").transform.Find("Button").GetComponent<Image>().enabled = false;
-            GameObject.Find("itemAndroid").transform.Find("item3").transform.Find("Button").GetComponent<Image>().enabled = false;
+            GameObject.Find("itemAndroid").transform.Find("item1").Find("Button").GetComponent<Image>().enabled = false;
+            GameObject.Find("itemAndroid").transform.Find("item2").Find("Button").GetComponent<Image>().enabled = false;
+            GameObject.Find("itemAndroid").transform.Find("item3").Find("Button").GetComponent<Image>().enabled = false;
             GameObject.Find("Canvas").transform.Find("Joystick").gameObject.SetActive(true);
             GameObject.Find("Canvas").transform.Find("Button Shoot back android").gameObject.SetActive(true);
             // Shooting stays disabled here and is enabled elsewhere.
             my.GetComponent<PlayerAction>().buttonShoot.interactable = false;
             if (startGame && _s.typeGame == 0) {
-                copyPlayer = my.transform;
+                copyPlayer = my;
                 // Buffered, so players who join later also run startGameNetwork and count this
                 // player.
                 photonView.RPC("startGameNetwork", PhotonTargets.AllBufferedViaServer);

@@ -26,7 +26,7 @@ public class SpawnWall : MonoBehaviour {
             }
             else {
                 Quaternion rot = Quaternion.Euler(0, 0, Random.Range(0, 360));
-                Transform w = Instantiate(wallSpawnTransform, pos, rot) as Transform;
+                Transform w = Instantiate(wallSpawnTransform, pos, rot);
                 w.parent = this.transform;
             }
         }

@@ -10,7 +10,7 @@ public class UiPlayer : MonoBehaviour
     /// respawn.
     /// </summary>
     public void shoot() {
-        player.GetComponent<PlayerAction>().dir = player.Find("mesh").transform.right;
+        player.GetComponent<PlayerAction>().dir = player.Find("mesh").right;
         player.GetComponent<PlayerAction>().shoot();
     }
 
