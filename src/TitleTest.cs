@@ -6,10 +6,6 @@ using UnityEngine.UI;
 /// </summary>
 public class TitleTest : Photon.MonoBehaviour {
 
-    public TitleTest() {
-
-    }
-
     public void buttontest() {
         string content = "hello";
         HUDTextInfo info = new HUDTextInfo(transform, content);//Pass in a HUDTextInfo object with your text.
